@@ -1,0 +1,9 @@
+using System;
+
+namespace Framework.DataTable
+{
+    public interface IKeyRecord
+    {
+       String Key { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Framework.DataTable
+{
+
+    public interface IKeyTagRecord : IKeyRecord
+    {
+        string Tag { get; }
+    }
+}

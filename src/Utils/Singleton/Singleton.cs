@@ -1,0 +1,19 @@
+namespace Framework.Utils.Singleton
+{
+    public class Singleton<T> where T : new()
+    {
+        private static T instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = default(T) == null ? new T() : default(T);
+                }
+                return instance;
+            }
+        }
+    }
+}
