@@ -10,6 +10,18 @@ namespace Framework.InputSystem
         Ended
     }
 
+    public class CursorInfo
+    {
+        public Vector2 Position;
+        public CursorState State;
+
+        public CursorInfo(Vector2 position, CursorState state)
+        {
+            this.Position = position;
+            this.State = state;
+        }
+    }
+
     public interface CursorReciever
     {
         void Register();

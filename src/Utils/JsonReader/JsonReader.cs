@@ -139,7 +139,7 @@ namespace Framework.Utils.JsonReader
                             else if (text[i] == '"')
                                 readState = readStates.readKey;
                             else
-                                value += text[i];
+                                continue;
                             break;
                         }
                 }

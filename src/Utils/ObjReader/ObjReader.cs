@@ -180,9 +180,9 @@ namespace Framework.Utils.ObjReader
                 mesh.uv = perTriangleUvList.ToArray();
                 mesh.triangles = perTriangleIndexList.ToArray();
 
-                outMeshs.Add(mesh);
-
                 mesh.name = "part_" + outMeshs.Count;
+
+                outMeshs.Add(mesh);
 
                 perTriangleVertexList.Clear();
                 perTriangleNormalList.Clear();

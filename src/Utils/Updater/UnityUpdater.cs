@@ -26,7 +26,7 @@ namespace Framework.Utils.Updater
             if (!isStarted)
             {
                 m_deltatime = deltatime;
-                m_interval = deltatime;
+                m_interval = 0;
                 m_callback = callback;
                 isStarted = true;                
             }
