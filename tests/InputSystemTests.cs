@@ -70,6 +70,7 @@ namespace Framework.Tests
             Mouse(10, 20, true, true, false);
             Frame();
             states[0] = reciever.Cursors[0].State;
+            xs[0] = reciever.Cursors[0].Position.x;
             Mouse(15, 25, true, false, false);
             Frame();
             states[1] = reciever.Cursors[0].State;
@@ -82,7 +83,7 @@ namespace Framework.Tests
             Frame();
 
             Assert.Equal(new[] { CursorState.Begin, CursorState.InProcess, CursorState.Ended }, states);
-            Assert.Equal(new[] { 0f, 15f, 30f }, xs);
+            Assert.Equal(new[] { 10f, 15f, 30f }, xs);
             Assert.Empty(reciever.Cursors);
         }
 
