@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Framework.InputSystem;
 using UnityEngine;
@@ -52,38 +53,33 @@ namespace Framework.Tests
             }
         }
 
-        private static void Mouse(float x, float y, bool held, bool pressed, bool released)
+        /// <summary>
+        /// One frame with the left mouse button in the given state; returns what the reciever got.
+        /// </summary>
+        private static Dictionary<int, CursorInfo> MouseFrame(Reciever reciever, float x, float y, bool held, bool pressed, bool released)
         {
             Input.mousePosition = new Vector3(x, y, 0f);
             Input.mouseButtonHeld[0] = held;
             Input.mouseButtonPressed[0] = pressed;
             Input.mouseButtonReleased[0] = released;
+            Frame();
+            return reciever.Cursors;
         }
 
         [Fact]
         public void MouseIsHandedToRecieversOnDesktop()
         {
             Reciever reciever = Registered();
-            CursorState[] states = new CursorState[3];
-            float[] xs = new float[3];
+            CursorInfo[] cursors =
+            {
+                MouseFrame(reciever, 10, 20, true, true, false)[0],
+                MouseFrame(reciever, 15, 25, true, false, false)[0],
+                MouseFrame(reciever, 30, 40, false, false, true)[0]
+            };
+            MouseFrame(reciever, 30, 40, false, false, false);
 
-            Mouse(10, 20, true, true, false);
-            Frame();
-            states[0] = reciever.Cursors[0].State;
-            xs[0] = reciever.Cursors[0].Position.x;
-            Mouse(15, 25, true, false, false);
-            Frame();
-            states[1] = reciever.Cursors[0].State;
-            xs[1] = reciever.Cursors[0].Position.x;
-            Mouse(30, 40, false, false, true);
-            Frame();
-            states[2] = reciever.Cursors[0].State;
-            xs[2] = reciever.Cursors[0].Position.x;
-            Mouse(30, 40, false, false, false);
-            Frame();
-
-            Assert.Equal(new[] { CursorState.Begin, CursorState.InProcess, CursorState.Ended }, states);
-            Assert.Equal(new[] { 10f, 15f, 30f }, xs);
+            Assert.Equal(new[] { CursorState.Begin, CursorState.InProcess, CursorState.Ended }, cursors.Select(c => c.State));
+            Assert.Equal(new[] { 10f, 15f, 30f }, cursors.Select(c => c.Position.x));
             Assert.Empty(reciever.Cursors);
         }
 
