@@ -36,6 +36,11 @@ namespace Framework.Tests
             List<Dictionary<string, string>> list = JsonReader.ParseArray("[{\"id\":\"1\"}, {\"id\":\"2\",\"x\":3}]");
             Assert.Equal(new[] { "1", "2" }, list.Select(d => d["id"]));
             Assert.Equal("3", list[1]["x"]);
+
+            pair = JsonReader.ParseText("{\"a\": \"x, y}\", \"b\": 1}");
+            Assert.Equal("x, y}", pair["a"]);
+            Assert.Equal("1", pair["b"]);
+            Assert.Equal("}", JsonReader.ParseArray("[{\"t\":\"}\"}]")[0]["t"]);
         }
 
         [Fact]
@@ -57,6 +62,9 @@ namespace Framework.Tests
             Assert.Equal(1f, last.normals[0].z);
             Vector4 tangent = last.tangents[0];
             Assert.Equal(new[] { 1f, 0f, 0f, 1f }, new[] { tangent.x, tangent.y, tangent.z, tangent.w });
+
+            Mesh quad = new ObjReader().ReadObj("v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nf 1 2 3 4\n")[0];
+            Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, quad.triangles);
         }
 
         [Fact]
@@ -74,7 +82,9 @@ namespace Framework.Tests
         [Fact]
         public void BinaryPacksAndUnpacks()
         {
-            Item item = Packer.Unpack<Item>(Packer.Pack(new Item { Name = "shield", Count = 2 }));
+            byte[] bytes = Packer.Pack(new Item { Name = "shield", Count = 2 });
+            Assert.Equal(11, bytes[bytes.Length - 1]); // the stream's MessageEnd record, with no padding after it
+            Item item = Packer.Unpack<Item>(bytes);
             Assert.Equal("shield", item.Name);
             Assert.Equal(2, item.Count);
         }
@@ -85,8 +95,13 @@ namespace Framework.Tests
             string path = Path.GetTempFileName();
             try
             {
-                Dumper.SaveObjectToXML(new Item { Name = "bow", Count = 1 }, path);
-                Assert.Equal("bow", Dumper.LoadObjectFromXML<Item>(path).Name);
+                Assert.True(Dumper.SaveObjectToXML(new Item { Name = "bow", Count = 1 }, path));
+                Assert.False(Dumper.SaveObjectToXML(new Dictionary<string, int>(), path));
+                Assert.False(Dumper.SaveObjectToXML(new Item(), Path.Combine(path, "item.xml")));
+                using (File.OpenRead(path))
+                {
+                    Assert.Equal("bow", Dumper.LoadObjectFromXML<Item>(path).Name);
+                }
 
                 Assert.True(Dumper.WriteStringList(new List<string> { "one", "two" }, path));
                 Assert.Equal(new[] { "one", "two" }, Dumper.ReadToStringList(path));

@@ -35,6 +35,7 @@ namespace Framework.Utils.JsonReader
             Dictionary<string, string> parsedPair = new Dictionary<string, string>();
             string key = "";
             string value = "";
+            bool quoted = false;
             //Pharse JSON
             readStates readState = readStates.nothing;
             for (int i = 0; i < text.Length; i++)
@@ -94,13 +95,17 @@ namespace Framework.Utils.JsonReader
                                 value = "";
                             }
                             else if (text[i] == '"')
+                            {
                                 readState = readStates.readValue;
+                                quoted = true;
+                            }
                             else if (text[i] == ' ')
                                 continue;
                             else
                             {
                                 value += text[i];
                                 readState = readStates.readValue;
+                                quoted = false;
                             }
                             break;
                         }
@@ -113,14 +118,14 @@ namespace Framework.Utils.JsonReader
                                 key = "";
                                 value = "";
                             }
-                            else if (text[i] == '}')
+                            else if (text[i] == '}' && !quoted)
                             {
                                 readState = readStates.nothing;
                                 parsedPair.Add(key, value);
                                 key = "";
                                 value = "";
                             }
-                            else if (text[i] == ',')
+                            else if (text[i] == ',' && !quoted)
                             {
                                 readState = readStates.waitingQuotes;
                                 parsedPair.Add(key, value);
@@ -152,6 +157,7 @@ namespace Framework.Utils.JsonReader
             List<Dictionary<string, string>> list = new List<Dictionary<string, string>>();
             readStates readState = readStates.nothing;
             string blockText = "";
+            bool quoted = false;
             for (int i = 0; i < text.Length; i++)
             {
 
@@ -183,7 +189,9 @@ namespace Framework.Utils.JsonReader
                         }
                     case readStates.readValue:
                         {
-                            if (text[i] == '}')
+                            if (text[i] == '"')
+                                quoted = !quoted;
+                            if (text[i] == '}' && !quoted)
                             {
                                 readState = readStates.waitingBrace;
                                 blockText += text[i];

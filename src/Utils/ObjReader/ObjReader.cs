@@ -130,12 +130,12 @@ namespace Framework.Utils.ObjReader
                         
                         
                         perTriangleVertexList.Add(_vertexArrayList[index_vertex - 1]);
-                        perTriangleNormalList.Add(_normalArrayList[index_normal - 1]);
-                        perTriangleUvList.Add(_uvArrayList[index_uv - 1]);
+                        perTriangleNormalList.Add(index_normal > 0 ? _normalArrayList[index_normal - 1] : new Vector3());
+                        perTriangleUvList.Add(index_uv > 0 ? _uvArrayList[index_uv - 1] : new Vector3());
                         polyIndexList.Add(perTriangleVertexList.Count - 1);
                     }
 
-                    if (polyIndexList.Count <= 3)
+                    if (polyIndexList.Count >= 3)
                     {
                         for (int q = 2; q < polyIndexList.Count; q++)
                         {
@@ -147,7 +147,7 @@ namespace Framework.Utils.ObjReader
 
 
                         //Create new mesh if triangles more that MaxTrisCount
-                        if (addedTrisCount == MaxTrisCount)
+                        if (addedTrisCount >= MaxTrisCount)
                         {
                             //Create mesh
                             Mesh mesh = new Mesh();

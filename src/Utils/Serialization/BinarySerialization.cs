@@ -13,7 +13,7 @@ namespace Framework.Utils.Serialization
             using (var ms = new System.IO.MemoryStream())
             {
                 formatter.Serialize(ms, o);
-                bytes = ms.GetBuffer();
+                bytes = ms.ToArray();
             }
             return bytes;
         }

@@ -14,11 +14,12 @@ namespace Framework.Utils.Serialization
 
 	public class Dumper
 	{
-		public static void SaveObjectToXML<T>(T obj, string filePath)
+		public static bool SaveObjectToXML<T>(T obj, string filePath)
 		{
 			string tmp = XMLSerializator.XMLSerializeToString(obj);
+			if (string.IsNullOrEmpty(tmp)) return false;
 			byte[] text = XMLSerializator.StringToUTF8ByteArray(tmp);
-			WriteByteArray(text, filePath);
+			return WriteByteArray(text, filePath);
 		}
 
 		public static T LoadObjectFromXML<T>(string filePath)
@@ -96,7 +97,7 @@ namespace Framework.Utils.Serialization
 
 			try
 			{
-				sr = new BinaryReader(File.Open(filePath,FileMode.Open));
+				sr = new BinaryReader(File.OpenRead(filePath));
 				byte[] buffer = new byte[3];
 				int count = sr.Read(buffer,0,1);
 	            if (count != 0)

@@ -51,6 +51,7 @@ namespace Framework.Utils.Updater
 
         private void OnElapse(object sender, ElapsedEventArgs e)
         {
+            TimerCallBack callback = this.callback;
             if (callback != null)
             {
                 callback((float) (DateTime.Now - lastUpdateTime).TotalSeconds);
