@@ -10,7 +10,7 @@ namespace Framework.Utils.Singleton
             {
                 if (instance == null)
                 {
-                    instance = default(T) == null ? new T() : default(T);
+                    instance = new T();
                 }
                 return instance;
             }
