@@ -6,7 +6,7 @@ using System.Globalization;
 namespace Framework.Utils.ObjReader
 {
     /// <summary>
-    /// Loader of model models
+    /// Loader of OBJ models
     /// </summary>
     public class ObjReader : UnityEngine.Object 
     {
@@ -76,22 +76,22 @@ namespace Framework.Utils.ObjReader
                 //read vertices
                 if (strArray[0] == "v")
                 {
-                    _vertexArrayList.Add(new Vector3((float)System.Convert.ToSingle(strArray[1],
+                    _vertexArrayList.Add(new Vector3(System.Convert.ToSingle(strArray[1],
                                                         CultureInfo.InvariantCulture),
-                                                    (float)System.Convert.ToSingle(strArray[2],
+                                                    System.Convert.ToSingle(strArray[2],
                                                         CultureInfo.InvariantCulture),
-                                                    (float)System.Convert.ToSingle(strArray[3],
+                                                    System.Convert.ToSingle(strArray[3],
                                                         CultureInfo.InvariantCulture)));
                 }
 
                 //read normals
                 if (strArray[0] == "vn")
                 {
-                    _normalArrayList.Add(new Vector3((float)System.Convert.ToSingle(strArray[1],
+                    _normalArrayList.Add(new Vector3(System.Convert.ToSingle(strArray[1],
                                                         CultureInfo.InvariantCulture),
-                                                    (float)System.Convert.ToSingle(strArray[2],
+                                                    System.Convert.ToSingle(strArray[2],
                                                         CultureInfo.InvariantCulture),
-                                                    (float)System.Convert.ToSingle(strArray[3],
+                                                    System.Convert.ToSingle(strArray[3],
                                                         CultureInfo.InvariantCulture)));
 
                     
@@ -100,9 +100,9 @@ namespace Framework.Utils.ObjReader
                 //read uv
                 if (strArray[0] == "vt")
                 {
-                    _uvArrayList.Add(new Vector3((float) System.Convert.ToSingle(strArray[1],
+                    _uvArrayList.Add(new Vector3(System.Convert.ToSingle(strArray[1],
                                                      CultureInfo.InvariantCulture),
-                                                 (float) System.Convert.ToSingle(strArray[2],
+                                                 System.Convert.ToSingle(strArray[2],
                                                      CultureInfo.InvariantCulture)));
                 }
 
