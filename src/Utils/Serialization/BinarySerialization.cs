@@ -31,8 +31,7 @@ namespace Framework.Utils.Serialization
 
         public static byte[] StrToByteArray(String text)
         {
-            byte[] bytes = Encoding.ASCII.GetBytes(text);
-            return bytes;
+            return Encoding.ASCII.GetBytes(text);
         }
     }
 }
